@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class SoundHandler : MonoBehaviour {
+	public AudioClip[] audios;
+	public string[] battleMusicNames;
+	bool muted;
+	Dictionary<string, AudioClip> audioClips = new Dictionary<string, AudioClip>();
+	List<GameObject> sources = new List<GameObject>();
+	public float SFXvolume = 100f;
+	AudioListener audioListener;
+	public static SoundHandler instance;
+	GameObject audioHolder;
+		
+	void Awake () {
+		audioHolder = new GameObject();
+		audioHolder.name = "AudioSources";
+		audioHolder.transform.parent = this.transform;
+		// Static handle used by other scripts; the last SoundHandler to wake replaces it.
+		instance = this;
+	}
+	
+	
+	void OnLevelWasLoaded(int level) {
+		// Every level load switches to the background track, replacing any battle music.
+		PlayMusic("sound_background_mixdown2");
+	}
+	
+	public void PlayRandomBattleMusic(int seed) {
+		// Same seed picks the same track; an empty battleMusicNames throws at the index.
+		System.Random r = new System.Random(seed);
+		
+		var position = r.Next(0, battleMusicNames.Length);
+		
+		PlayMusic(battleMusicNames[position]);
+		
+	}
+	
+	// Use this for initialization
+	void Start () {
+		SFXvolume = 100f;
+		for (int i = 0; i < audios.Length; i++) {
+			// Clips are keyed by asset name; two clips with one name make Add throw.
+			audioClips.Add(audios[i].name, audios[i]);
+		}
+		
+	}
+	
+	public void PlayMusic(string name) {
+		// audio.clip must be set before the first call; the Play below restarts the track even
+		// when the name matched.
+		if (audio.clip.name != name) {
+			AudioClip other;
+			if (audioClips.TryGetValue(name, out other)) {
+				audio.loop = true;
+				audio.clip = other;
+				audio.Play();
+			} else {
+				Debug.LogError("Could not find audioclip");
+			}
+		}
+		audio.loop = true;
+		audio.Play();
+	}
+	
+	void ToggleMute() {
+		muted = !muted;
+		// Decides from the listener volume, not muted, so the two can disagree if volume changes
+		// elsewhere.
+		if (AudioListener.volume == 0 ) {
+			AudioListener.volume = 1.0f;
+		} else {
+			AudioListener.volume = 0.0f;	
+		}
+	}
+	
+	public AudioSource Play(string audioName, Vector3 position, bool loop = false) {
+		AudioClip other;
+		if (audioClips.TryGetValue(audioName, out other)) {
+			AudioSource other2 = GetIdleAudioSource();
+			other2.clip = other;
+			other2.transform.position = position;
+			other2.volume = SFXvolume;
+			other2.dopplerLevel = 0.0f;
+			other2.Play();
+			other2.loop = loop;
+			return other2;
+		} else {
+			Debug.LogError("AudioClip "+audioName + " was not found");
+			return null;
+		}
+	}
+	
+	public AudioSource PlayInSuccession(string audioName, int times, float interval) {
+		// Plays now, then replays at each interval: times 3 gives 4 plays, and times 0 or less
+		// still replays once.
+		AudioSource toReturn = Play (audioName, transform.position);
+		StartCoroutine (DoSuccession (toReturn, times, interval));
+		return toReturn;
+	}
+	
+	IEnumerator DoSuccession(AudioSource audioName, int times, float interval) {
+		yield return new WaitForSeconds (interval);
+		times--;
+		audioName.Stop();
+		audioName.Play ();
+		if (times >0) {
+		 StartCoroutine (DoSuccession (audioName, times, interval));
+		}
+		yield return null;
+	}
+	
+	public AudioSource GetAudioClip(string audioName) {
+		AudioClip other;
+		if (audioClips.TryGetValue(audioName, out other)) {
+			// Returns an idle source without assigning the clip; the name only has to exist.
+			AudioSource other2 = GetIdleAudioSource();
+			return other2;
+		} else {
+			Debug.Log("AudioClip "+audioName + " was not found");
+			return null;
+		}
+	}
+	
+	AudioSource GetIdleAudioSource() {
+		// Reuses the first stopped source; a destroyed entry ends the search and returns null.
+		for ( int i = 0; i < sources.Count; i++) {
+			if (sources[i] != null) {
+				if (!sources[i].audio.isPlaying) {
+					return sources[i].audio;
+				}
+			} else {
+				Debug.Log ("Watffff");
+				return null;
+			}
+		}
+		GameObject temp = new GameObject();
+		temp.AddComponent<AudioSource>();
+		temp.transform.parent = audioHolder.transform;
+		temp.audio.maxDistance = 100000000;
+		sources.Add(temp);
+		return temp.audio;
+	}
+	
+}
