@@ -94,7 +94,7 @@ public class Player : MonoBehaviour {
 			
 			if (Input.GetKey(KeyCode.O)&&!jumpPressed) {
 				Jump ();
-			} else if (!Input.GetKey(KeyCode.Space)) {
+			} else if (!Input.GetKey(KeyCode.O)) {
 				jumpPressed = false;
 			}
 			
@@ -122,7 +122,7 @@ public class Player : MonoBehaviour {
 			
 			if (Input.GetKey(KeyCode.RightControl)&&!jumpPressed) {
 				Jump ();
-			} else if (!Input.GetKey(KeyCode.Space)) {
+			} else if (!Input.GetKey(KeyCode.RightControl)) {
 				jumpPressed = false;
 			}
 			

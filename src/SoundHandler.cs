@@ -114,8 +114,9 @@ public class SoundHandler : MonoBehaviour {
 	public AudioSource GetAudioClip(string audioName) {
 		AudioClip other;
 		if (audioClips.TryGetValue(audioName, out other)) {
-			// Returns an idle source without assigning the clip; the name only has to exist.
+			// Returns an idle source holding the clip, for the caller to play.
 			AudioSource other2 = GetIdleAudioSource();
+			other2.clip = other;
 			return other2;
 		} else {
 			Debug.Log("AudioClip "+audioName + " was not found");
