@@ -114,11 +114,10 @@ public static class Host {
 			return;
 		}
 		object arg = null;
-		if (w.Length > 3) {
+		if (w.Length > 3 && float.TryParse (w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) {
+			arg = f;
+		} else if (w.Length > 3) {
 			arg = GameObject.Find (w[3]) ?? (object)w[3];
-			if (float.TryParse (w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) {
-				arg = f;
-			}
 		}
 		target.SendMessage (w[2], arg, SendMessageOptions.RequireReceiver);
 	}
