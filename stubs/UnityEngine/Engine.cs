@@ -8,10 +8,8 @@ using System.Linq;
 namespace UnityEngine {
 
 	public enum RuntimePlatform {
-		OSXPlayer,
 		WindowsPlayer,
 		WindowsEditor,
-		IPhonePlayer,
 		Android,
 	}
 
@@ -120,7 +118,7 @@ namespace UnityEngine {
 	}
 
 	public enum KeyCode {
-		A, D, E, I, J, K, L, O, S, W, F1, Space, Escape, RightControl,
+		A, D, E, I, J, K, L, O, S, W, F1, Escape, RightControl,
 		LeftArrow, RightArrow, UpArrow, DownArrow, Keypad2, Keypad4, Keypad6, Keypad8, Keypad9,
 	}
 
