@@ -98,6 +98,7 @@ public class TapInput : MonoBehaviour {
 			tapObjects[j].SendMessage("OnTap",tap,SendMessageOptions.DontRequireReceiver);
 			if (iVal > tapObjects.Count) {
 				j--;
+				iVal = tapObjects.Count;
 			}
 		}
 	}

@@ -49,6 +49,30 @@ public class MenuTests {
 		Assert.Equal ("", World.Run ("send MainCamera OnLevelWasLoaded 0", "click 200 300"));
 	}
 
+	// Leaves the registrations on its first tap, or on a second one, so that a repeat ends.
+	class TapCounter : MonoBehaviour {
+		public bool leaveAtOnce;
+		public int taps;
+		void OnTap (TapInfo tap) {
+			taps++;
+			if (leaveAtOnce || taps > 1) {
+				TapInput.instance.RemoveObject (gameObject);
+			}
+		}
+	}
+
+	[Fact]
+	public void AnObjectLeavingOnItsTapLeavesTheNextOneTapOnce () {
+		World.Load ("Menu");
+		var leaver = new GameObject ().AddComponent<TapCounter> ();
+		leaver.leaveAtOnce = true;
+		var next = new GameObject ().AddComponent<TapCounter> ();
+		TapInput.instance.AddObject (leaver.gameObject);
+		TapInput.instance.AddObject (next.gameObject);
+		World.Run ("click 400 500");
+		Assert.Equal (1, next.taps);
+	}
+
 	[Fact]
 	public void ClearTapForgetsAPressedButton () {
 		World.Load ("Menu");
