@@ -46,8 +46,8 @@ public class SceneChangeButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		// Escape loads nextScene at once, skipping timeToChange and the click.
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		// With activateOnBackButton, Escape loads nextScene at once, skipping timeToChange and the click.
+		if (activateOnBackButton && Input.GetKeyDown(KeyCode.Escape)) {
 			Change();
 		}
 	}

@@ -116,6 +116,9 @@ public class MenuTests {
 		var printed = World.Run ("send Back OnPress", "wait 70");
 		Assert.Contains ("sound: click", printed);
 		Assert.DoesNotContain ("level", printed);
+		World.Get<SceneChangeButton> ("Back").activateOnBackButton = false;
+		Assert.Equal ("", World.Run ("hold Escape 1", "wait 70"));
+		World.Get<SceneChangeButton> ("Back").activateOnBackButton = true;
 		Assert.StartsWith ("level: Menu", World.Run ("hold Escape 1"));
 	}
 
