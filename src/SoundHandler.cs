@@ -29,11 +29,11 @@ public class SoundHandler : MonoBehaviour {
 	
 	public void PlayRandomBattleMusic(int seed) {
 		// Same seed picks the same track; an empty battleMusicNames throws at the index.
-		System.Random r = new System.Random(seed);
+		System.Random random = new System.Random(seed);
 		
-		var position = r.Next(0, battleMusicNames.Length);
+		var index = random.Next(0, battleMusicNames.Length);
 		
-		PlayMusic(battleMusicNames[position]);
+		PlayMusic(battleMusicNames[index]);
 		
 	}
 	
@@ -51,10 +51,10 @@ public class SoundHandler : MonoBehaviour {
 		// audio.clip must be set before the first call; the Play below restarts the track even
 		// when the name matched.
 		if (audio.clip.name != name) {
-			AudioClip other;
-			if (audioClips.TryGetValue(name, out other)) {
+			AudioClip clip;
+			if (audioClips.TryGetValue(name, out clip)) {
 				audio.loop = true;
-				audio.clip = other;
+				audio.clip = clip;
 				audio.Play();
 			} else {
 				Debug.LogError("Could not find audioclip");
@@ -76,16 +76,16 @@ public class SoundHandler : MonoBehaviour {
 	}
 	
 	public AudioSource Play(string audioName, Vector3 position, bool loop = false) {
-		AudioClip other;
-		if (audioClips.TryGetValue(audioName, out other)) {
-			AudioSource other2 = GetIdleAudioSource();
-			other2.clip = other;
-			other2.transform.position = position;
-			other2.volume = SFXvolume;
-			other2.dopplerLevel = 0.0f;
-			other2.Play();
-			other2.loop = loop;
-			return other2;
+		AudioClip clip;
+		if (audioClips.TryGetValue(audioName, out clip)) {
+			AudioSource source = GetIdleAudioSource();
+			source.clip = clip;
+			source.transform.position = position;
+			source.volume = SFXvolume;
+			source.dopplerLevel = 0.0f;
+			source.Play();
+			source.loop = loop;
+			return source;
 		} else {
 			Debug.LogError("AudioClip "+audioName + " was not found");
 			return null;
@@ -100,24 +100,24 @@ public class SoundHandler : MonoBehaviour {
 		return toReturn;
 	}
 	
-	IEnumerator DoSuccession(AudioSource audioName, int times, float interval) {
+	IEnumerator DoSuccession(AudioSource source, int times, float interval) {
 		yield return new WaitForSeconds (interval);
 		times--;
-		audioName.Stop();
-		audioName.Play ();
+		source.Stop();
+		source.Play ();
 		if (times >0) {
-		 StartCoroutine (DoSuccession (audioName, times, interval));
+		 StartCoroutine (DoSuccession (source, times, interval));
 		}
 		yield return null;
 	}
 	
 	public AudioSource GetAudioClip(string audioName) {
-		AudioClip other;
-		if (audioClips.TryGetValue(audioName, out other)) {
+		AudioClip clip;
+		if (audioClips.TryGetValue(audioName, out clip)) {
 			// Returns an idle source holding the clip, for the caller to play.
-			AudioSource other2 = GetIdleAudioSource();
-			other2.clip = other;
-			return other2;
+			AudioSource source = GetIdleAudioSource();
+			source.clip = clip;
+			return source;
 		} else {
 			Debug.Log("AudioClip "+audioName + " was not found");
 			return null;
