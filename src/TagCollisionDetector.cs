@@ -33,12 +33,12 @@ public class TagCollisionDetector : MonoBehaviour {
 	/// child.
 	/// </summary>
 	void OnTriggerEnter(Collider col) {
-		GameObject temp = null;
+		GameObject parent = null;
 		if (col.transform.parent != null) {
-			temp = col.transform.parent.gameObject;
+			parent = col.transform.parent.gameObject;
 		}
-		if (checkIfMatchedTags(temp, tagsToHitEnter)) {
-			DoMessaging(temp);
+		if (checkIfMatchedTags(parent, tagsToHitEnter)) {
+			DoMessaging(parent);
 		}
 	}	
 	
@@ -58,31 +58,31 @@ public class TagCollisionDetector : MonoBehaviour {
 	}
 	
 	void OnTriggerStay(Collider col) {
-		GameObject temp = null;
+		GameObject parent = null;
 		if (col.transform.parent != null) {
-			temp = col.transform.parent.gameObject;
+			parent = col.transform.parent.gameObject;
 		}
-		if (checkIfMatchedTags(temp,tagsToHitStay)) {
-			DoMessaging(temp);
+		if (checkIfMatchedTags(parent,tagsToHitStay)) {
+			DoMessaging(parent);
 		}
 	}
 	
 	void OnCollisionStay(Collision col) {
-		GameObject temp = null;
+		GameObject parent = null;
 		if (col.transform.parent != null) {
-			temp = col.transform.parent.gameObject;
+			parent = col.transform.parent.gameObject;
 		}
-		if (checkIfMatchedTags(temp,tagsToHitStay)) {
-			DoMessaging(temp);
+		if (checkIfMatchedTags(parent,tagsToHitStay)) {
+			DoMessaging(parent);
 		}
 	}	
 	void OnCollisionEnter(Collision col) {
-		GameObject temp = null;
+		GameObject parent = null;
 		if (col.transform.parent != null) {
-			temp = col.transform.parent.gameObject;
+			parent = col.transform.parent.gameObject;
 		}
-		if (checkIfMatchedTags(temp,tagsToHitEnter)) {
-			DoMessaging(temp);
+		if (checkIfMatchedTags(parent,tagsToHitEnter)) {
+			DoMessaging(parent);
 		}
 	}	
 }
