@@ -20,28 +20,28 @@ public class VictoryManager : MonoBehaviour
 	/// </summary>
 	bool EitherTeamDead()
 	{
-		bool returner = true;
+		bool allDead = true;
 		//Team1
 		for (int i = 0; i < Team1.Length; i++) {
 			if (!Team1[i].dead) {
-				returner = false;
+				allDead = false;
 				continue;
 			}
 		}
-		if (returner==true) {
+		if (allDead==true) {
 			Win ("Donuts");
 			return true;
 		}
-		 returner = true;
+		 allDead = true;
 		//Team 2
 		for (int i = 0; i < Team2.Length; i++) {
 			if (!Team2[i].dead) {
-				returner = false;
+				allDead = false;
 				continue;
 			}
 		}
 					
-		if (returner==true) {
+		if (allDead==true) {
 			Win ("LifeGuards");
 			return true;
 		}
