@@ -62,7 +62,7 @@ public class TapInput : MonoBehaviour {
 				info.end = touch.position;
 				
 				//Check for distance
-				var vector = (Vector3)(info.start-info.end);
+				Vector3 vector = info.start-info.end;
 				if (vector.sqrMagnitude < distanceToleranceSquared) {
 					//Perform action
 					DoMessaging(info);
@@ -93,12 +93,12 @@ public class TapInput : MonoBehaviour {
 	
 	void DoMessaging (TapInfo tap) {
 		
-		int iVal = tapObjects.Count;
+		int objectCount = tapObjects.Count;
 		for (int j = 0; j < tapObjects.Count; j++) {
 			tapObjects[j].SendMessage("OnTap",tap,SendMessageOptions.DontRequireReceiver);
-			if (iVal > tapObjects.Count) {
+			if (objectCount > tapObjects.Count) {
 				j--;
-				iVal = tapObjects.Count;
+				objectCount = tapObjects.Count;
 			}
 		}
 	}
@@ -116,7 +116,7 @@ public class TapInput : MonoBehaviour {
 			info.end = new Vector2(Input.mousePosition.x,Input.mousePosition.y);
 			tapTouches.Clear();
 			//Check for distance
-			var vector = (Vector3)(info.start-info.end);
+			Vector3 vector = info.start-info.end;
 			if (vector.sqrMagnitude < distanceToleranceSquared) {
 				//Perform action
 				DoMessaging(info);
