@@ -182,8 +182,8 @@ public class Player : MonoBehaviour {
 		
 		// Stick Y drives world X and stick X drives world Z, in world space rather than camera
 		// space.
-		var XAxis = new Vector3(Input.GetAxis(axes[2*controllerNumber+1]), 0, Input.GetAxis(axes[controllerNumber*2+0]));
-		MoveToRelativeDirection(XAxis);
+		var stickDirection = new Vector3(Input.GetAxis(axes[2*controllerNumber+1]), 0, Input.GetAxis(axes[controllerNumber*2+0]));
+		MoveToRelativeDirection(stickDirection);
 	}
 	
 	bool CanJump() {
