@@ -27,7 +27,7 @@ public class MenuButtonRayCaster : MonoBehaviour {
 	}
 	
 	void OnTap (TapInfo tap) {
-		RayCastButtons(new Vector2(tap.end.x, tap.end.y));
+		RayCastButtons(tap.end);
 	}
 	
 	void OnDestroy() {
