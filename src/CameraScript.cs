@@ -108,7 +108,7 @@ public class CameraScript : MonoBehaviour {
 		var diff2 = lookAtVector2D - curLookAtPos;
 		curLookAtPos += diff2 * Time.deltaTime * rotateRate;
 		// YAngle is in radians; 180/pi turns it into degrees, e.g. 1.5708 gives 90.
-		Camera.main.transform.parent.eulerAngles = new Vector3(Camera.main.transform.parent.eulerAngles.x, YAngle*180f/3.1415927f, Camera.main.transform.parent.eulerAngles.z);
+		Camera.main.transform.parent.eulerAngles = new Vector3(Camera.main.transform.parent.eulerAngles.x, YAngle*180f/Mathf.PI, Camera.main.transform.parent.eulerAngles.z);
 		
 	}
 }

@@ -5,6 +5,10 @@ using Q = System.Numerics.Quaternion;
 
 namespace UnityEngine {
 
+	public static class Mathf {
+		public const float PI = MathF.PI;
+	}
+
 	public struct Vector2 {
 		public float x, y;
 
